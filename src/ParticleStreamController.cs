@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class ParticleStreamController : MonoBehaviour
+{
+    public Transform redCube;
+    public Transform greenCube;
+    public ParticleSystem redCubeParticles;
+    public ParticleSystem greenCubeParticles;
+
+    void Start()
+    {
+       
+        redCubeParticles.transform.position = redCube.position;
+        greenCubeParticles.transform.position = greenCube.position;
+    }
+
+    void Update()
+    {
+        
+        // Y is dropped so the streams stay horizontal whatever the cubes' heights.
+        Vector3 redToGreenDirection = new Vector3(greenCube.position.x - redCube.position.x, 0, greenCube.position.z - redCube.position.z);
+        Vector3 greenToRedDirection = new Vector3(redCube.position.x - greenCube.position.x, 0, redCube.position.z - greenCube.position.z);
+
+        // When the cubes share the same x and z the direction is zero, and LookRotation logs a
+        // warning and yields the identity rotation.
+        Quaternion redToGreenRotation = Quaternion.LookRotation(redToGreenDirection);
+        redCubeParticles.transform.rotation = redToGreenRotation;
+
+        Quaternion greenToRedRotation = Quaternion.LookRotation(greenToRedDirection);
+        greenCubeParticles.transform.rotation = greenToRedRotation;
+
+       
+        // Emitters follow the cubes after rotating; both read the same positions in this frame.
+        redCubeParticles.transform.position = redCube.position;
+        greenCubeParticles.transform.position = greenCube.position;
+    }
+}
