@@ -32,6 +32,7 @@ public class SceneManagerScript : MonoBehaviour
 
         UpdateDistanceDisplay(distance);
         ToggleSpheresVisibility(distance);
+        UpdateParticleStreamDirections(distance);
 
         // switchDistance should stay below activationDistance so the spheres are shown before the
         // scene changes; with 2 and 1, they appear at under 2 m and the switch happens at under 1
