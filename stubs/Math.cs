@@ -59,7 +59,7 @@ namespace UnityEngine
                 return identity;
             }
             float pitch = -MathF.Atan2(forward.y, MathF.Sqrt(forward.x * forward.x + forward.z * forward.z));
-            return Euler(new Vector3(pitch, MathF.Atan2(forward.x, forward.z), 0) * (1 / Deg2Rad));
+            return new Quaternion(Numerics.Quaternion.CreateFromYawPitchRoll(MathF.Atan2(forward.x, forward.z), pitch, 0));
         }
 
         public Vector3 eulerAngles
