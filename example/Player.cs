@@ -79,6 +79,8 @@ public class Player
 
     public bool HasQueuedWork => !mainThread.queue.IsEmpty;
 
+    public int SpheresShown => sphereCreator.GetComponentsInChildren<Renderer>().Count(r => r.enabled);
+
     // Runs one frame with the words of one input line; false once Application.Quit was called.
     public bool Frame(string line)
     {
@@ -135,8 +137,7 @@ public class Player
 
     string State()
     {
-        int shown = sphereCreator.GetComponentsInChildren<Renderer>().Count(r => r.enabled);
-        return $"red {redCube.position} green {greenCube.position} |{distanceText.text}| spheres shown {shown}"
+        return $"red {redCube.position} green {greenCube.position} |{distanceText.text}| spheres shown {SpheresShown}"
             + $" | red stream {Stream(redStream)} | green stream {Stream(greenStream)}"
             + $" | spinner {spinner.rotation.eulerAngles} {Effect(spinnerEffect)} | image effect {Effect(imageEffect)}"
             + " | scene asked: " + string.Join(", ", SceneManager.requested);

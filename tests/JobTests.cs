@@ -22,8 +22,6 @@ public class JobTests
         }
     }
 
-    int SpheresShown => player.sphereCreator.GetComponentsInChildren<Renderer>().Count(r => r.enabled);
-
     [Fact]
     public void WasdMovesTheRedCube()
     {
@@ -75,11 +73,11 @@ public class JobTests
     {
         Frames("", "D LeftArrow", "D LeftArrow", "D LeftArrow", "D LeftArrow");
         Assert.Equal(20, player.sphereCreator.GetComponentsInChildren<Renderer>().Length);
-        Assert.Equal(0, SpheresShown);
+        Assert.Equal(0, player.SpheresShown);
         Frames("D LeftArrow");
-        Assert.Equal(20, SpheresShown);
+        Assert.Equal(20, player.SpheresShown);
         Frames("A RightArrow");
-        Assert.Equal(0, SpheresShown);
+        Assert.Equal(0, player.SpheresShown);
     }
 
     [Fact]
