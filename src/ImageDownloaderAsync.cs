@@ -10,6 +10,7 @@ public class ImageDownloaderAsync : MonoBehaviour
     public Button downloadButton;    // Button to trigger the download
     public VisualEffect vfxEffect;   // Reference to the VFX outlet
     public string imageUrl;    
+    Texture2D downloadedTexture;     // The last downloaded texture, released when a new one replaces it
 
     void Start()
     {
@@ -69,6 +70,11 @@ public class ImageDownloaderAsync : MonoBehaviour
                 Texture2D texture = ((DownloadHandlerTexture)webRequest.downloadHandler).texture;
                 Debug.Log("Image downloaded successfully!");
                 ApplyTextureToVFXGraph(texture);  // Apply the downloaded texture to the VFX Graph
+                if (downloadedTexture != null)
+                {
+                    Destroy(downloadedTexture);
+                }
+                downloadedTexture = texture;
             }
             else
             {

@@ -14,6 +14,9 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Component =>
             GameObject.scene.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
 
+        // Nothing native is held here, so there is nothing to release.
+        public static void Destroy(Object obj) { }
+
         public static GameObject Instantiate(GameObject original, Transform parent)
         {
             var copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
