@@ -8,7 +8,7 @@ public class ImageDownloaderAsync : MonoBehaviour
 {
     public InputField urlInputField; // Input field to enter the image URL
     public Button downloadButton;    // Button to trigger the download
-    public VisualEffect vfxEffect;   // Reference to the VFX outlet
+    public VisualEffect vfxEffect;   // Reference to the VFX Graph
     public string imageUrl;    
     Texture2D downloadedTexture;     // The last downloaded texture, released when a new one replaces it
 
