@@ -23,11 +23,9 @@ public class ParticleStreamController : MonoBehaviour
 
         // When the cubes share the same x and z the direction is zero, and LookRotation logs a
         // warning and yields the identity rotation.
-        Quaternion redToGreenRotation = Quaternion.LookRotation(redToGreenDirection);
-        redCubeParticles.transform.rotation = redToGreenRotation;
+        redCubeParticles.transform.rotation = Quaternion.LookRotation(redToGreenDirection);
 
-        Quaternion greenToRedRotation = Quaternion.LookRotation(greenToRedDirection);
-        greenCubeParticles.transform.rotation = greenToRedRotation;
+        greenCubeParticles.transform.rotation = Quaternion.LookRotation(greenToRedDirection);
 
        
         // Emitters follow the cubes after rotating; both read the same positions in this frame.
